@@ -28,6 +28,11 @@ namespace NGWebServiceManager.NG123ScanUpdates {
         private System.Threading.SendOrPostCallback GetAppUpdateManifestFileURLOperationCompleted;
         
         /// <remarks/>
+        public NG123ScanUpdates() {
+            this.Url = global::NGWebServiceManager.Properties.Settings.Default.NGWebServiceManager_NG123ScanUpdates_NG123ScanUpdates;
+        }
+        
+        /// <remarks/>
         public event GetPluginListByModelCompletedEventHandler GetPluginListByModelCompleted;
         
         /// <remarks/>
@@ -347,6 +352,10 @@ namespace NGWebServiceManager.NG123ScanUpdates {
             }
         }
     }
+
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "2.0.50727.3053")]
+    public delegate void GetPluginListByModelCompletedEventHandler(object sender, GetPluginListByModelCompletedEventArgs e);
 
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.3053")]

@@ -12,5 +12,15 @@ namespace NGWebServiceManager.Properties {
                 return defaultInstance;
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.SpecialSettingAttribute(global::System.Configuration.SpecialSetting.WebServiceUrl)]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://localhost:8080/NG123ScanUpdates.asmx")]
+        public string NGWebServiceManager_NG123ScanUpdates_NG123ScanUpdates {
+            get {
+                return ((string)(this["NGWebServiceManager_NG123ScanUpdates_NG123ScanUpdates"]));
+            }
+        }
     }
 }
