@@ -1,0 +1,143 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using NG123ScanUpdatesServer;
+using Xunit;
+
+namespace NGWebServiceManager.Tests
+{
+    /// <summary>
+    /// The update server's stand-in on a port of its own, over a folder that the test fills.
+    /// </summary>
+    internal sealed class StandIn : IDisposable
+    {
+        public readonly string Folder = Path.Combine(Path.GetTempPath(), "ngwsm-" + Guid.NewGuid().ToString("N"));
+        public readonly string BaseUrl;
+        private readonly UpdateServer server;
+
+        public StandIn(string catalog, string user = null, string password = null)
+        {
+            Directory.CreateDirectory(Folder);
+            File.WriteAllText(Path.Combine(Folder, "catalog.xml"), "<Catalog xmlns=\"http://tempuri.org/\">" + catalog + "</Catalog>");
+            int port = FreePort();
+            BaseUrl = "http://127.0.0.1:" + port + "/";
+            server = new UpdateServer(Folder, port, user, password);
+            server.Start();
+        }
+
+        public string ServiceUrl
+        {
+            get { return BaseUrl + "NG123ScanUpdates.asmx"; }
+        }
+
+        /// <summary>
+        /// Writes a file that the stand-in serves, and returns its URL.
+        /// </summary>
+        public string Serve(string name, byte[] content)
+        {
+            File.WriteAllBytes(Path.Combine(Folder, name), content);
+            return BaseUrl + name;
+        }
+
+        public static string Plugin(string model, string firmware, string family, string releaseType, string size = "2048")
+        {
+            return "<Plugin><Name>P-" + model + "</Name><Revision>1.2</Revision><Build>12</Build><ReleaseType>" + releaseType +
+                "</ReleaseType><Family>" + family + "</Family><Firmware>" + firmware + "</Firmware><Size>" + size +
+                "</Size><PluginSchemaVersion>1.5</PluginSchemaVersion><DownloadURL>http://localhost/" + model + firmware +
+                "</DownloadURL><Model>" + model + "</Model></Plugin>";
+        }
+
+        public static int FreePort()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        public void Dispose()
+        {
+            server.Stop();
+            Directory.Delete(Folder, true);
+        }
+    }
+
+    /// <summary>
+    /// Records every public event of the manager, in order, with the event's name. Dispose removes the
+    /// handlers and waits for the workers that raised them, since they still log after a handler.
+    /// </summary>
+    internal sealed class Recorder : IDisposable
+    {
+        private readonly WebServiceManager manager = WebServiceManager.GetWebServiceManager();
+        private readonly BlockingCollection<Tuple<string, EventArgs>> events = new BlockingCollection<Tuple<string, EventArgs>>();
+        private readonly ConcurrentDictionary<Thread, bool> workers = new ConcurrentDictionary<Thread, bool>();
+        private readonly EventInfo[] published = typeof(WebServiceManager).GetEvents();
+        private readonly Delegate[] handlers;
+        private readonly Action<string, EventArgs> inHandler;
+
+        /// <param name="inHandler">Runs inside each handler, on the thread that raised the event.</param>
+        public Recorder(Action<string, EventArgs> inHandler = null)
+        {
+            this.inHandler = inHandler;
+            handlers = published.Select(e => Delegate.CreateDelegate(e.EventHandlerType, new Sink(this, e.Name), typeof(Sink).GetMethod("On"))).ToArray();
+            for (int i = 0; i < published.Length; i++)
+            {
+                published[i].AddEventHandler(manager, handlers[i]);
+            }
+        }
+
+        private sealed class Sink
+        {
+            private readonly Recorder recorder;
+            private readonly string name;
+
+            public Sink(Recorder recorder, string name)
+            {
+                this.recorder = recorder;
+                this.name = name;
+            }
+
+            public void On(object sender, EventArgs args)
+            {
+                recorder.workers[Thread.CurrentThread] = true;
+                if (recorder.inHandler != null)
+                {
+                    recorder.inHandler(name, args);
+                }
+                recorder.events.Add(Tuple.Create(name, args));
+            }
+        }
+
+        /// <summary>
+        /// The next event of that name; events of other names before it are passed over.
+        /// </summary>
+        public T Next<T>(string name) where T : EventArgs
+        {
+            Tuple<string, EventArgs> e;
+            do
+            {
+                Assert.True(events.TryTake(out e, 30000), "no " + name);
+            }
+            while (e.Item1 != name);
+            return (T)e.Item2;
+        }
+
+        public void Dispose()
+        {
+            for (int i = 0; i < published.Length; i++)
+            {
+                published[i].RemoveEventHandler(manager, handlers[i]);
+            }
+            foreach (Thread worker in workers.Keys.Where(t => t != Thread.CurrentThread))
+            {
+                worker.Join(30000);
+            }
+        }
+    }
+}
