@@ -159,8 +159,6 @@ namespace NGWebServiceManager
                     downloadBlockSize = packageSize / NINTY_FOUR;
                     if (0 == downloadBlockSize)
                     {
-                        if (IsTargetURLsGiven)
-                            validTargetUrlList.Add(targetUrlList[urlnos]);
                         downloadBlockSize = 1;
                     }
                 }

@@ -643,7 +643,7 @@ namespace NGWebServiceManager
         downloadItems.wmgr = this;
         downloadItems.urlList = UrlList;
         downloadItems.IsTargetURLsGiven = false;
-        downloadItems.IsPackageSizeGiven = true;
+        downloadItems.IsPackageSizeGiven = false;
         System.Threading.ThreadStart threadStart = new System.Threading.ThreadStart(downloadItems.dwDownloadList);
         downloadListThread = new System.Threading.Thread(threadStart);
         downloadListThread.IsBackground = true;

@@ -76,6 +76,7 @@ namespace NGWebServiceManager.Tests
     {
         private readonly WebServiceManager manager = WebServiceManager.GetWebServiceManager();
         private readonly BlockingCollection<Tuple<string, EventArgs>> events = new BlockingCollection<Tuple<string, EventArgs>>();
+        private readonly ConcurrentQueue<Tuple<string, EventArgs>> log = new ConcurrentQueue<Tuple<string, EventArgs>>();
         private readonly ConcurrentDictionary<Thread, bool> workers = new ConcurrentDictionary<Thread, bool>();
         private readonly EventInfo[] published = typeof(WebServiceManager).GetEvents();
         private readonly Delegate[] handlers;
@@ -110,6 +111,7 @@ namespace NGWebServiceManager.Tests
                 {
                     recorder.inHandler(name, args);
                 }
+                recorder.log.Enqueue(Tuple.Create(name, args));
                 recorder.events.Add(Tuple.Create(name, args));
             }
         }
@@ -126,6 +128,28 @@ namespace NGWebServiceManager.Tests
             }
             while (e.Item1 != name);
             return (T)e.Item2;
+        }
+
+        /// <summary>
+        /// Every event of that name so far, taken by Next or not.
+        /// </summary>
+        public T[] All<T>(string name) where T : EventArgs
+        {
+            return log.Where(e => e.Item1 == name).Select(e => (T)e.Item2).ToArray();
+        }
+
+        /// <summary>
+        /// The stage that ends the download run: the next DownLoadListEvent after START.
+        /// </summary>
+        public DownloadStage End()
+        {
+            DownloadStage stage;
+            do
+            {
+                stage = Next<DownLoadListEventArgs>("DownLoadListEvent").downloadListStatus;
+            }
+            while (stage == DownloadStage.START);
+            return stage;
         }
 
         public void Dispose()

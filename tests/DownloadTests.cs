@@ -1,0 +1,227 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace NGWebServiceManager.Tests
+{
+    /// <summary>
+    /// The download jobs, against files that the stand-in serves.
+    /// </summary>
+    public class DownloadTests : IDisposable
+    {
+        private readonly WebServiceManager manager = WebServiceManager.GetWebServiceManager();
+        private readonly StandIn standIn = new StandIn("");
+        private readonly string work = Path.Combine(Path.GetTempPath(), "ngwsm-work-" + Guid.NewGuid().ToString("N"));
+
+        public DownloadTests()
+        {
+            manager.TempDownloadFolder = Path.Combine(work, "temp");
+        }
+
+        public void Dispose()
+        {
+            standIn.Dispose();
+            Directory.Delete(work, true);
+        }
+
+        private static byte[] Content(int size)
+        {
+            return Enumerable.Range(0, size).Select(i => (byte)(i * 7 + size)).ToArray();
+        }
+
+        [Fact]
+        public void DownloadListOfPairsSavesEachFileAtItsTarget()
+        {
+            string big = standIn.Serve("big.bin", Content(250000));
+            string small = standIn.Serve("small.bin", Content(3000));
+            foreach (bool sized in new[] { true, false })
+            {
+                string target = Path.Combine(work, sized ? "sized" : "unsized", "sub");
+                Dictionary<string, string> pairs = new Dictionary<string, string>
+                {
+                    { big, Path.Combine(target, "big.bin") },
+                    { small, Path.Combine(target, "small.bin") }
+                };
+                using (Recorder recorder = new Recorder())
+                {
+                    Assert.True(sized ? manager.DownloadList(pairs, 253000) : manager.DownloadList(pairs));
+                    Assert.Equal(DownloadStage.END, recorder.End());
+                    Assert.Equal(100, recorder.All<DownloadListProgressEventArgs>("DownloadListProgressEvent").Last().downloadListProgressprogressCount);
+                }
+                Assert.Equal(Content(250000), File.ReadAllBytes(Path.Combine(target, "big.bin")));
+                Assert.Equal(Content(3000), File.ReadAllBytes(Path.Combine(target, "small.bin")));
+            }
+        }
+
+        [Fact]
+        public void DownloadListOfUrlsSavesIntoTheTempDownloadFolder()
+        {
+            List<string> urls = new List<string> { standIn.Serve("one.bin", Content(120000)), standIn.Serve("two.bin", Content(500)) };
+            foreach (bool sized in new[] { true, false })
+            {
+                manager.TempDownloadFolder = Path.Combine(work, "temp");
+                using (Recorder recorder = new Recorder())
+                {
+                    Assert.True(sized ? manager.DownloadList(urls, 120500) : manager.DownloadList(urls));
+                    Assert.Equal(DownloadStage.END, recorder.End());
+                }
+                Assert.Equal(Content(120000), File.ReadAllBytes(Path.Combine(manager.TempDownloadFolder, "one.bin")));
+                Assert.Equal(Content(500), File.ReadAllBytes(Path.Combine(manager.TempDownloadFolder, "two.bin")));
+            }
+        }
+
+        [Fact]
+        public void CancelDownloadsEndsTheRunInCanceled()
+        {
+            List<string> urls = new List<string> { standIn.Serve("one.bin", Content(1000)) };
+            using (Recorder recorder = new Recorder((name, args) =>
+            {
+                if (args is DownLoadListEventArgs && ((DownLoadListEventArgs)args).downloadListStatus == DownloadStage.START)
+                {
+                    manager.CancelDownloads();
+                }
+            }))
+            {
+                Assert.True(manager.DownloadList(urls, 1000));
+                Assert.Equal(DownloadStage.CANCELED, recorder.End());
+            }
+            Assert.False(File.Exists(Path.Combine(manager.TempDownloadFolder, "one.bin")));
+        }
+
+        [Fact]
+        public void IsDownloadinProgressHoldsWhileTheRunGoes()
+        {
+            List<bool> seen = new List<bool>();
+            using (Recorder recorder = new Recorder((name, args) =>
+            {
+                if (name == "DownloadListProgressEvent")
+                {
+                    seen.Add(manager.IsDownloadinProgress());
+                }
+            }))
+            {
+                Assert.True(manager.DownloadList(new List<string> { standIn.Serve("one.bin", Content(1000)) }));
+                Assert.Equal(DownloadStage.END, recorder.End());
+            }
+            Assert.True(seen.First());
+            Assert.False(manager.IsDownloadinProgress());
+        }
+
+        [Fact]
+        public void SettingTempDownloadFolderEmptiesOrCreatesIt()
+        {
+            string existing = Path.Combine(work, "existing");
+            Directory.CreateDirectory(Path.Combine(existing, "old", "deeper"));
+            File.WriteAllText(Path.Combine(existing, "old.txt"), "old");
+            manager.TempDownloadFolder = existing;
+            Assert.Empty(Directory.GetFileSystemEntries(existing));
+
+            string missing = Path.Combine(work, "missing");
+            manager.TempDownloadFolder = missing;
+            Assert.True(Directory.Exists(missing));
+        }
+
+        [Fact]
+        public void LogEnabledWritesTimestampedLinesIntoTheLogFilesFolder()
+        {
+            string quiet = Path.Combine(work, "quiet");
+            manager.LogFilesFolder = quiet;
+            manager.SetServiceUrl(standIn.ServiceUrl);
+            string quietLog = Path.Combine(quiet, "WebServiceManager_log.txt");
+            Assert.True(!File.Exists(quietLog) || new FileInfo(quietLog).Length == 0);
+
+            string logs = Path.Combine(work, "logs");
+            try
+            {
+                manager.LogFilesFolder = logs;
+                manager.LogEnabled = true;
+                manager.SetServiceUrl(standIn.ServiceUrl);
+                manager.CancelDownloads();
+            }
+            finally
+            {
+                manager.LogEnabled = false;
+            }
+            string[] lines = File.ReadAllLines(Path.Combine(logs, "WebServiceManager_log.txt"));
+            Assert.Equal(new[] { "SetServiceUrl", "CancelDownloads" }, lines.Select(l => Regex.Match(l, @"^\[[^\]]+\]: (.*)$").Groups[1].Value));
+        }
+    }
+
+    /// <summary>
+    /// The rules and error paths of a download run.
+    /// </summary>
+    public class DownloadRuleTests : IDisposable
+    {
+        private readonly WebServiceManager manager = WebServiceManager.GetWebServiceManager();
+        private readonly StandIn standIn = new StandIn("");
+        private readonly string work = Path.Combine(Path.GetTempPath(), "ngwsm-work-" + Guid.NewGuid().ToString("N"));
+
+        public DownloadRuleTests()
+        {
+            manager.TempDownloadFolder = work;
+        }
+
+        public void Dispose()
+        {
+            standIn.Dispose();
+            Directory.Delete(work, true);
+        }
+
+        [Fact]
+        public void ASecondDownloadListWhileOneRunsReturnsFalse()
+        {
+            List<string> urls = new List<string> { standIn.Serve("one.bin", new byte[200]) };
+            bool? second = null;
+            using (Recorder recorder = new Recorder((name, args) =>
+            {
+                if (args is DownLoadListEventArgs && ((DownLoadListEventArgs)args).downloadListStatus == DownloadStage.START)
+                {
+                    second = manager.DownloadList(urls, 200);
+                }
+            }))
+            {
+                Assert.True(manager.DownloadList(urls, 200));
+                Assert.Equal(DownloadStage.END, recorder.End());
+            }
+            Assert.False(second);
+        }
+
+        [Fact]
+        public void AListSizeOfZeroOrLessReturnsFalse()
+        {
+            string url = standIn.Serve("one.bin", new byte[200]);
+            Assert.False(manager.DownloadList(new Dictionary<string, string> { { url, Path.Combine(work, "one.bin") } }, 0));
+            Assert.False(manager.DownloadList(new List<string> { url }, -1));
+        }
+
+        [Fact]
+        public void AUrlWithNoFileBehindItFails()
+        {
+            using (Recorder recorder = new Recorder())
+            {
+                Assert.True(manager.DownloadList(new List<string> { standIn.BaseUrl + "missing.bin" }));
+                Assert.Equal(DownloadStage.FAILURE, recorder.End());
+                Assert.NotEmpty(recorder.All<ErrorEventArgs>("ErrorEvent"));
+            }
+        }
+
+        [Fact]
+        public void ASmallTotalWithTargetPathsEnds()
+        {
+            Dictionary<string, string> pairs = new Dictionary<string, string>
+            {
+                { standIn.Serve("a.txt", new byte[] { 1, 2, 3 }), Path.Combine(work, "t", "a.txt") },
+                { standIn.Serve("b.txt", new byte[] { 4, 5 }), Path.Combine(work, "t", "b.txt") }
+            };
+            using (Recorder recorder = new Recorder())
+            {
+                Assert.True(manager.DownloadList(pairs));
+                Assert.Equal(DownloadStage.END, recorder.End());
+            }
+            Assert.Equal(new byte[] { 4, 5 }, File.ReadAllBytes(Path.Combine(work, "t", "b.txt")));
+        }
+    }
+}
