@@ -8,15 +8,15 @@ using Xunit;
 namespace NGWebServiceManager.Tests
 {
     /// <summary>
-    /// The download jobs, against files that the stand-in serves.
+    /// A stand-in that serves the files of a test, and a work folder that holds TempDownloadFolder.
     /// </summary>
-    public class DownloadTests : IDisposable
+    public abstract class DownloadFixture : IDisposable
     {
-        private readonly WebServiceManager manager = WebServiceManager.GetWebServiceManager();
-        private readonly StandIn standIn = new StandIn("");
-        private readonly string work = Path.Combine(Path.GetTempPath(), "ngwsm-work-" + Guid.NewGuid().ToString("N"));
+        protected readonly WebServiceManager manager = WebServiceManager.GetWebServiceManager();
+        protected readonly StandIn standIn = new StandIn("");
+        protected readonly string work = Path.Combine(Path.GetTempPath(), "ngwsm-work-" + Guid.NewGuid().ToString("N"));
 
-        public DownloadTests()
+        protected DownloadFixture()
         {
             manager.TempDownloadFolder = Path.Combine(work, "temp");
         }
@@ -26,7 +26,13 @@ namespace NGWebServiceManager.Tests
             standIn.Dispose();
             Directory.Delete(work, true);
         }
+    }
 
+    /// <summary>
+    /// The download jobs, against files that the stand-in serves.
+    /// </summary>
+    public class DownloadTests : DownloadFixture
+    {
         private static byte[] Content(int size)
         {
             return Enumerable.Range(0, size).Select(i => (byte)(i * 7 + size)).ToArray();
@@ -153,23 +159,8 @@ namespace NGWebServiceManager.Tests
     /// <summary>
     /// The rules and error paths of a download run.
     /// </summary>
-    public class DownloadRuleTests : IDisposable
+    public class DownloadRuleTests : DownloadFixture
     {
-        private readonly WebServiceManager manager = WebServiceManager.GetWebServiceManager();
-        private readonly StandIn standIn = new StandIn("");
-        private readonly string work = Path.Combine(Path.GetTempPath(), "ngwsm-work-" + Guid.NewGuid().ToString("N"));
-
-        public DownloadRuleTests()
-        {
-            manager.TempDownloadFolder = work;
-        }
-
-        public void Dispose()
-        {
-            standIn.Dispose();
-            Directory.Delete(work, true);
-        }
-
         [Fact]
         public void ASecondDownloadListWhileOneRunsReturnsFalse()
         {

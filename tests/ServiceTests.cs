@@ -33,7 +33,7 @@ namespace NGWebServiceManager.Tests
             standIn.Dispose();
         }
 
-        private static PluginsListAvailableEventArgs Plugins(string eventName, Action query)
+        internal static PluginsListAvailableEventArgs Plugins(string eventName, Action query)
         {
             using (Recorder recorder = new Recorder())
             {
@@ -144,11 +144,7 @@ namespace NGWebServiceManager.Tests
         private PluginsListAvailableEventArgs ByModel(StandIn standIn, string model)
         {
             manager.SetServiceUrl(standIn.ServiceUrl);
-            using (Recorder recorder = new Recorder())
-            {
-                manager.GetPluginListByModel(model);
-                return recorder.Next<PluginsListAvailableEventArgs>("PluginListByModelAvailableEvent");
-            }
+            return ServiceTests.Plugins("PluginListByModelAvailableEvent", () => manager.GetPluginListByModel(model));
         }
 
         [Fact]

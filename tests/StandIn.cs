@@ -9,7 +9,7 @@ namespace NGWebServiceManager.Tests
     /// <summary>
     /// The update server's stand-in on a port of its own, over a folder that the test fills.
     /// </summary>
-    internal sealed class StandIn : IDisposable
+    public sealed class StandIn : IDisposable
     {
         public readonly string Folder = Path.Combine(Path.GetTempPath(), "ngwsm-" + Guid.NewGuid().ToString("N"));
         public readonly string BaseUrl;
