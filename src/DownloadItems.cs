@@ -101,6 +101,7 @@ namespace NGWebServiceManager
                         {
                             if (!IsCancelHandled)
                             {
+                                IsCancelHandled = true;
                                 wmgr.isDownloadURLInProgress = false;
                                 wmgr.isDownloadListInProgress = false;
                                 downlistarg = new DownLoadListEventArgs(wmgr.threadKey, DownloadStage.CANCELED);
@@ -185,6 +186,7 @@ namespace NGWebServiceManager
                     {
                         if (!IsCancelHandled)
                         {
+                            IsCancelHandled = true;
                             wmgr.isDownloadURLInProgress = false;
                             wmgr.isDownloadListInProgress = false;
                             downlistarg = new DownLoadListEventArgs(wmgr.threadKey, DownloadStage.CANCELED);
@@ -234,6 +236,7 @@ namespace NGWebServiceManager
                 {
                     if (!IsCancelHandled)
                     {
+                        IsCancelHandled = true;
                         wmgr.isDownloadURLInProgress = false;
                         wmgr.isDownloadListInProgress = false;
                         DownLoadListEventArgs arg = new DownLoadListEventArgs(wmgr.threadKey, DownloadStage.CANCELED);
@@ -251,6 +254,7 @@ namespace NGWebServiceManager
                 {
                     if (!IsCancelHandled)
                     {
+                        IsCancelHandled = true;
                         wmgr.isDownloadURLInProgress = false;
                         wmgr.isDownloadListInProgress = false;
                         DownLoadListEventArgs arg = new DownLoadListEventArgs(wmgr.threadKey, DownloadStage.CANCELED);
@@ -298,11 +302,13 @@ namespace NGWebServiceManager
             try
             {
                 Req = (HttpWebRequest)WebRequest.Create(url);
+                Req.Credentials = (ICredentials)wmgr.credentials;
                 Req.CachePolicy = new System.Net.Cache.RequestCachePolicy(System.Net.Cache.
                     RequestCacheLevel.BypassCache);
                 Res = (HttpWebResponse)Req.GetResponse();
                 Req.Method = WebServiceManagerResource.GET;
                 WebClient client = new WebClient();
+                client.Credentials = (ICredentials)wmgr.credentials;
                 stream = client.OpenRead(url);
                 long bytesToDownload = Res.ContentLength;
                 Uri u = new Uri(url);
@@ -315,7 +321,7 @@ namespace NGWebServiceManager
                     String tmpstr = validTargetUrlList[itemNumber];
                     //Removing the file name from the targetURL, for creating that folder path 
                     //                  (if folder doesn't exist)
-                    tmpstr = tmpstr.Remove(validTargetUrlList[itemNumber].Length - Tu.Segments[Tu.Segments.Length - 1].Length - 1);
+                    tmpstr = tmpstr.Remove(validTargetUrlList[itemNumber].Length - Uri.UnescapeDataString(Tu.Segments[Tu.Segments.Length - 1]).Length - 1);
                     DirectoryInfo tgtDirectory = new DirectoryInfo(tmpstr);
                     try
                     {
@@ -335,6 +341,7 @@ namespace NGWebServiceManager
                         wmgr.OnErrorEvent(earg);
                         DownLoadListEventArgs larg = new DownLoadListEventArgs(wmgr.threadKey, DownloadStage.FAILURE);
                         wmgr.OnRaiseDownLoadListEvent(larg);
+                        IsAborted = true;
                         wmgr.Log(WebServiceManagerResource.Exception + WebServiceManagerResource.Colon + e.Message);
                         return;
                     }
@@ -367,13 +374,14 @@ namespace NGWebServiceManager
                     completedSize += Test;
                     offset += Test;
 
-                    if ((offset % DOWNLOAD_CHUNK_SIZE) == 0)
+                    if ((offset % DOWNLOAD_CHUNK_SIZE) < Test)
                     {
                         fileStream.Flush();
                         if (wmgr.cancelDownload)
                         {
                             if (!IsCancelHandled)
                             {
+                                IsCancelHandled = true;
                                 fileStream.Close();
                                 stream.Close();
                                 Res.Close();

@@ -532,8 +532,10 @@ namespace NGWebServiceManager
           return false;
         }
         // Cleared before the new run starts, so a cancel from a previous run does not stop this
-        // one.
+        // one. The run is marked here, before its worker starts, so a call right after this one
+        // is refused too.
         this.cancelDownload = false;
+        this.isDownloadListInProgress = true;
         DownloadItems downloadItems = new DownloadItems();
         downloadItems.wmgr = this;
         // Dictionary Keys and Values enumerate in the same order. Index i of urlList therefore
@@ -570,6 +572,7 @@ namespace NGWebServiceManager
 
         // Same as the sized overload, but no size check is made and IsPackageSizeGiven is false.
         this.cancelDownload = false;
+        this.isDownloadListInProgress = true;
         DownloadItems downloadItems = new DownloadItems();
         downloadItems.wmgr = this;
         downloadItems.urlList = (List<String>)SorceTargetURLPairs.Keys.ToList<String>();
@@ -606,6 +609,7 @@ namespace NGWebServiceManager
         }
 
         this.cancelDownload = false;
+        this.isDownloadListInProgress = true;
         DownloadItems downloadItems = new DownloadItems();
         downloadItems.wmgr = this;
         // The caller's list is handed over as is, not copied. No target paths are given, so
@@ -639,6 +643,7 @@ namespace NGWebServiceManager
         }
 
         this.cancelDownload = false;
+        this.isDownloadListInProgress = true;
         DownloadItems downloadItems = new DownloadItems();
         downloadItems.wmgr = this;
         downloadItems.urlList = UrlList;
@@ -702,6 +707,7 @@ namespace NGWebServiceManager
     {
       Log(WebServiceManagerResource.CheckServiceAvailability);
       System.Timers.Timer aTimer = new System.Timers.Timer();
+      System.Threading.Thread thread = null;
       try
       {
         // These flags are reset before the worker starts. A result or timeout left over from an
@@ -711,7 +717,7 @@ namespace NGWebServiceManager
         timerElapsed = false;
         WebServiceMetods wbsMethod = new WebServiceMetods(this);
         System.Threading.ThreadStart threadStart = new System.Threading.ThreadStart(wbsMethod.wsCheckServiceAvailability);
-        System.Threading.Thread thread = new System.Threading.Thread(threadStart);
+        thread = new System.Threading.Thread(threadStart);
         thread.IsBackground = true;
         thread.Name = "C4U:Check Service Availability";
         thread.Start();
@@ -752,12 +758,12 @@ namespace NGWebServiceManager
       finally
       {
         // The timer is stopped and disposed on every exit path, so no Elapsed callback outlives
-        // this call.
+        // this call, and the check's own worker is aborted should it still wait for the service.
         aTimer.Enabled = false;
         aTimer.Dispose();
-        if (downloadListThread != null)
+        if (thread != null)
         {
-          downloadListThread.Abort();
+          thread.Abort();
         }
       }
     }
@@ -784,11 +790,12 @@ namespace NGWebServiceManager
       }
       set
       {
+        String oldFolder = tempDownloadFolder;
         try
         {
           DirectoryInfo directoryInfo;
-          // A null value throws here. The catch below only logs it, and the folder stays as it
-          // was.
+          // A null value throws here. The catch below logs it, and the folder stays as it was,
+          // as it does when the new folder cannot be created or emptied.
           if (string.Empty == value.ToString())
           {
             // An empty value falls back to the system temp path plus the TempFolder resource name.
@@ -826,6 +833,7 @@ namespace NGWebServiceManager
         }
         catch (Exception e)
         {
+          tempDownloadFolder = oldFolder;
           Log(WebServiceManagerResource.TempDownloadFolder + WebServiceManagerResource.Colon +
             WebServiceManagerResource.Set + WebServiceManagerResource.Failed +
             WebServiceManagerResource.Colon + e.Message);
@@ -995,13 +1003,19 @@ namespace NGWebServiceManager
       DateTime time = DateTime.Now;
       // Nothing is written unless a log folder has been set and LogEnabled is true. The time stamp
       // uses local time.
-      if (Logger != null && logEnabled)
+      // The caller's thread and the worker threads log through one listener, one at a time.
+      lock (logLock)
       {
-        Logger.WriteLine(("[" + time.ToString() + "]: " + Message));
-        Logger.Flush();
-        Logger.Close();
+        if (Logger != null && logEnabled)
+        {
+          Logger.WriteLine(("[" + time.ToString() + "]: " + Message));
+          Logger.Flush();
+          Logger.Close();
+        }
       }
     }
+
+    private readonly Object logLock = new Object();
 
     private static WebServiceManager instance;
 

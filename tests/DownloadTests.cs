@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Threading;
 using Xunit;
 
 namespace NGWebServiceManager.Tests
@@ -48,7 +49,7 @@ namespace NGWebServiceManager.Tests
                 string target = Path.Combine(work, sized ? "sized" : "unsized", "sub");
                 Dictionary<string, string> pairs = new Dictionary<string, string>
                 {
-                    { big, Path.Combine(target, "big.bin") },
+                    { big, Path.Combine(target, "big file.bin") },
                     { small, Path.Combine(target, "small.bin") }
                 };
                 using (Recorder recorder = new Recorder())
@@ -57,7 +58,7 @@ namespace NGWebServiceManager.Tests
                     Assert.Equal(DownloadStage.END, recorder.End());
                     Assert.Equal(100, recorder.All<DownloadListProgressEventArgs>("DownloadListProgressEvent").Last().downloadListProgressprogressCount);
                 }
-                Assert.Equal(Content(250000), File.ReadAllBytes(Path.Combine(target, "big.bin")));
+                Assert.Equal(Content(250000), File.ReadAllBytes(Path.Combine(target, "big file.bin")));
                 Assert.Equal(Content(3000), File.ReadAllBytes(Path.Combine(target, "small.bin")));
             }
         }
@@ -95,6 +96,20 @@ namespace NGWebServiceManager.Tests
                 Assert.Equal(DownloadStage.CANCELED, recorder.End());
             }
             Assert.False(File.Exists(Path.Combine(manager.TempDownloadFolder, "one.bin")));
+
+            string big = standIn.Serve("big.bin", Content(1000000));
+            using (Recorder recorder = new Recorder((name, args) =>
+            {
+                if (args is DownloadListProgressEventArgs && ((DownloadListProgressEventArgs)args).DownloadCompleted > 0)
+                {
+                    manager.CancelDownloads();
+                }
+            }))
+            {
+                Assert.True(manager.DownloadList(new List<string> { big }, 1000000));
+                Assert.Equal(DownloadStage.CANCELED, recorder.End());
+            }
+            Assert.True(new FileInfo(Path.Combine(manager.TempDownloadFolder, "big.bin")).Length < 1000000);
         }
 
         [Fact]
@@ -181,6 +196,29 @@ namespace NGWebServiceManager.Tests
         }
 
         [Fact]
+        public void CheckServiceAvailabilityLeavesARunningDownloadAlone()
+        {
+            manager.SetServiceUrl(standIn.ServiceUrl);
+            ManualResetEvent started = new ManualResetEvent(false);
+            ManualResetEvent checkedService = new ManualResetEvent(false);
+            using (Recorder recorder = new Recorder((name, args) =>
+            {
+                if (args is DownLoadListEventArgs && ((DownLoadListEventArgs)args).downloadListStatus == DownloadStage.START)
+                {
+                    started.Set();
+                    checkedService.WaitOne(30000);
+                }
+            }))
+            {
+                Assert.True(manager.DownloadList(new List<string> { standIn.Serve("one.bin", new byte[200]) }, 200));
+                started.WaitOne(30000);
+                manager.CheckServiceAvailability();
+                checkedService.Set();
+                Assert.Equal(DownloadStage.END, recorder.End());
+            }
+        }
+
+        [Fact]
         public void AListSizeOfZeroOrLessReturnsFalse()
         {
             string url = standIn.Serve("one.bin", new byte[200]);
@@ -189,7 +227,7 @@ namespace NGWebServiceManager.Tests
         }
 
         [Fact]
-        public void AUrlWithNoFileBehindItFails()
+        public void AFailingItemEndsTheRunInFailure()
         {
             using (Recorder recorder = new Recorder())
             {
@@ -197,6 +235,19 @@ namespace NGWebServiceManager.Tests
                 Assert.Equal(DownloadStage.FAILURE, recorder.End());
                 Assert.NotEmpty(recorder.All<ErrorEventArgs>("ErrorEvent"));
             }
+
+            File.WriteAllText(Path.Combine(work, "file"), "");
+            Dictionary<string, string> pairs = new Dictionary<string, string>
+            {
+                { standIn.Serve("a.bin", new byte[10]), Path.Combine(work, "file", "a.bin") },
+                { standIn.Serve("b.bin", new byte[10]), Path.Combine(work, "b", "b.bin") }
+            };
+            using (Recorder recorder = new Recorder())
+            {
+                Assert.True(manager.DownloadList(pairs));
+                Assert.Equal(DownloadStage.FAILURE, recorder.End());
+            }
+            Assert.False(File.Exists(Path.Combine(work, "b", "b.bin")));
         }
 
         [Fact]

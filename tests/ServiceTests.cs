@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -130,6 +131,13 @@ namespace NGWebServiceManager.Tests
                     Plugins("AllPluginsListAvailableEvent", manager.GetAllPlugins).uRLAvailableStatus);
                 manager.AuthenticateServer("alice", "secret");
                 Assert.Equal("P-M1/F1", Firmwares(Plugins("AllPluginsListAvailableEvent", manager.GetAllPlugins)));
+                string target = Path.Combine(guarded.Folder, "saved", "p.bin");
+                using (Recorder recorder = new Recorder())
+                {
+                    Assert.True(manager.DownloadList(new Dictionary<string, string> { { guarded.Serve("p.bin", new byte[] { 1, 2, 3 }), target } }));
+                    Assert.Equal(DownloadStage.END, recorder.End());
+                }
+                Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(target));
             }
         }
     }

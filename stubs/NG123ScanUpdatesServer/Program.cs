@@ -24,7 +24,7 @@ namespace NG123ScanUpdatesServer
         private readonly HttpListener listener = new HttpListener();
 
         /// <summary>
-        /// A null user leaves the SOAP requests open; otherwise they need HTTP Basic credentials.
+        /// A null user leaves the requests open; otherwise every request needs HTTP Basic credentials.
         /// </summary>
         public UpdateServer(string dataFolder, int port, string user, string password)
         {
@@ -73,7 +73,13 @@ namespace NG123ScanUpdatesServer
         {
             try
             {
-                if (context.Request.HttpMethod == "POST")
+                if (authorization != null && context.Request.Headers["Authorization"] != authorization)
+                {
+                    Console.WriteLine(context.Request.HttpMethod + " 401");
+                    context.Response.StatusCode = 401;
+                    context.Response.AddHeader("WWW-Authenticate", "Basic realm=\"NG123ScanUpdates\"");
+                }
+                else if (context.Request.HttpMethod == "POST")
                 {
                     Soap(context);
                 }
@@ -92,13 +98,6 @@ namespace NG123ScanUpdatesServer
 
         private void Soap(HttpListenerContext context)
         {
-            if (authorization != null && context.Request.Headers["Authorization"] != authorization)
-            {
-                Console.WriteLine("POST 401");
-                context.Response.StatusCode = 401;
-                context.Response.AddHeader("WWW-Authenticate", "Basic realm=\"NG123ScanUpdates\"");
-                return;
-            }
             XmlDocument request = new XmlDocument();
             request.Load(context.Request.InputStream);
             XmlElement operation = request.GetElementsByTagName("Body", SoapNamespace)[0].ChildNodes.OfType<XmlElement>().First();
