@@ -126,7 +126,7 @@ namespace NGWebServiceManager
                         validUrlList.Add(url);
                         if (IsTargetURLsGiven)
                             validTargetUrlList.Add(targetUrlList[urlnos]);
-                        packageSize = packageSize + (long)downloadSize;
+                        packageSize = packageSize + downloadSize;
                         urlnos++; //count no of count urls as there are no of url list counted by packageSize resp. files
                         if (urlnos % fileBlockSize == 0)
                         {
@@ -173,7 +173,7 @@ namespace NGWebServiceManager
                             validTargetUrlList.Add(targetUrlList[urlnos++]);
                     }
                     packageSize = listSize;
-                    downloadBlockSize = packageSize / (long)HUNDRED;
+                    downloadBlockSize = packageSize / HUNDRED;
                 }
 
                 StartTime = DateTime.Now;
@@ -302,13 +302,13 @@ namespace NGWebServiceManager
             try
             {
                 Req = (HttpWebRequest)WebRequest.Create(url);
-                Req.Credentials = (ICredentials)wmgr.credentials;
+                Req.Credentials = wmgr.credentials;
                 Req.CachePolicy = new System.Net.Cache.RequestCachePolicy(System.Net.Cache.
                     RequestCacheLevel.BypassCache);
                 Res = (HttpWebResponse)Req.GetResponse();
                 Req.Method = WebServiceManagerResource.GET;
                 WebClient client = new WebClient();
-                client.Credentials = (ICredentials)wmgr.credentials;
+                client.Credentials = wmgr.credentials;
                 stream = client.OpenRead(url);
                 long bytesToDownload = Res.ContentLength;
                 Uri u = new Uri(url);
@@ -401,11 +401,11 @@ namespace NGWebServiceManager
                     {
                         if (!IsPackageSizeGiven)
                         {
-                            progressCount = (int) ((completedSize * (long)HUNDRED) / packageSize);
+                            progressCount = (int) ((completedSize * HUNDRED) / packageSize);
                             progressCount += 5;
                         }
                         else
-                            progressCount = (int) ((completedSize * (long)HUNDRED) / packageSize);
+                            progressCount = (int) ((completedSize * HUNDRED) / packageSize);
                         if(progressCount < HUNDRED)
                         {
                             estimatedTimeLeft = CalculateEstimatedTime();
@@ -456,7 +456,7 @@ namespace NGWebServiceManager
             try
             {
                 HttpWebRequest Req = (HttpWebRequest)WebRequest.Create(Url);
-                Req.Credentials = (ICredentials)wmgr.credentials;
+                Req.Credentials = wmgr.credentials;
                 Req.Method = WebServiceManagerResource.HEAD;
                 Res = (HttpWebResponse)Req.GetResponse();
                 stream = Res.GetResponseStream();
@@ -487,8 +487,8 @@ namespace NGWebServiceManager
             TimeSpan incremental = Current - StartTime;
             double estimatedTime = 0;
             if (progressCount != 0)
-                estimatedTime = ((incremental.TotalMilliseconds) * ((double)(HUNDRED - progressCount)) /
-                    ((double)(progressCount * THOUSAND)));
+                estimatedTime = ((incremental.TotalMilliseconds) * (HUNDRED - progressCount) /
+                    (progressCount * THOUSAND));
             return estimatedTime;
         }
     }

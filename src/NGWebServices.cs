@@ -540,8 +540,8 @@ namespace NGWebServiceManager
         downloadItems.wmgr = this;
         // Dictionary Keys and Values enumerate in the same order. Index i of urlList therefore
         // pairs with index i of targetUrlList.
-        downloadItems.urlList = (List<String>)SorceTargetURLPairs.Keys.ToList<String>();
-        downloadItems.targetUrlList = (List<String>)SorceTargetURLPairs.Values.ToList<String>();
+        downloadItems.urlList = SorceTargetURLPairs.Keys.ToList<String>();
+        downloadItems.targetUrlList = SorceTargetURLPairs.Values.ToList<String>();
         downloadItems.IsTargetURLsGiven = true;
         downloadItems.listSize = ListSize;
         downloadItems.IsPackageSizeGiven = true;
@@ -575,8 +575,8 @@ namespace NGWebServiceManager
         this.isDownloadListInProgress = true;
         DownloadItems downloadItems = new DownloadItems();
         downloadItems.wmgr = this;
-        downloadItems.urlList = (List<String>)SorceTargetURLPairs.Keys.ToList<String>();
-        downloadItems.targetUrlList = (List<String>)SorceTargetURLPairs.Values.ToList<String>();
+        downloadItems.urlList = SorceTargetURLPairs.Keys.ToList<String>();
+        downloadItems.targetUrlList = SorceTargetURLPairs.Values.ToList<String>();
         downloadItems.IsTargetURLsGiven = true;
         downloadItems.IsPackageSizeGiven = false;
         System.Threading.ThreadStart threadStart = new System.Threading.ThreadStart(downloadItems.dwDownloadList);
