@@ -402,7 +402,7 @@ namespace NGWebServiceManager
                         if (!IsPackageSizeGiven)
                         {
                             progressCount = (int) ((completedSize * HUNDRED) / packageSize);
-                            progressCount += 5;
+                            progressCount += FIVE;
                         }
                         else
                             progressCount = (int) ((completedSize * HUNDRED) / packageSize);
@@ -460,8 +460,7 @@ namespace NGWebServiceManager
                 Req.Method = WebServiceManagerResource.HEAD;
                 Res = (HttpWebResponse)Req.GetResponse();
                 stream = Res.GetResponseStream();
-                long packageSize = Res.ContentLength;
-                return packageSize;
+                return Res.ContentLength;
             }
             catch (Exception e)
             {

@@ -128,10 +128,9 @@ namespace NGWebServiceManager
             }
             catch (Exception ex)
             {
-                WebServiceQueryStatus status = WebServiceQueryStatus.FAILURE;
                 List<ScannerPlugInVersion> splv = new List<ScannerPlugInVersion>();
-                PluginsListAvailableEventArgs plave = new PluginsListAvailableEventArgs(this.wsmgr.threadKey, status,
-                                                                                        splv);
+                PluginsListAvailableEventArgs plave = new PluginsListAvailableEventArgs(this.wsmgr.threadKey,
+                    WebServiceQueryStatus.FAILURE, splv);
 
                 this.wsmgr.OnRaisePluginListByModelAvailableEvent(plave);
 
@@ -159,10 +158,9 @@ namespace NGWebServiceManager
             }
             catch (Exception ex)
             {
-                WebServiceQueryStatus status = WebServiceQueryStatus.FAILURE;
                 List<ScannerPlugInVersion> splv = new List<ScannerPlugInVersion>();
-                PluginsListAvailableEventArgs plave = new PluginsListAvailableEventArgs(this.wsmgr.threadKey, status,
-                                                                                        splv);
+                PluginsListAvailableEventArgs plave = new PluginsListAvailableEventArgs(this.wsmgr.threadKey,
+                    WebServiceQueryStatus.FAILURE, splv);
 
                 this.wsmgr.OnRaisePluginListByModelandFirmwareVersionAvailableEvent(plave);
 
@@ -187,10 +185,9 @@ namespace NGWebServiceManager
             }
             catch (Exception ex)
             {
-                WebServiceQueryStatus status = WebServiceQueryStatus.FAILURE;
                 List<ScannerPlugInVersion> splv = new List<ScannerPlugInVersion>();
-                PluginsListAvailableEventArgs plave = new PluginsListAvailableEventArgs(this.wsmgr.threadKey, status,
-                                                                                        splv);
+                PluginsListAvailableEventArgs plave = new PluginsListAvailableEventArgs(this.wsmgr.threadKey,
+                    WebServiceQueryStatus.FAILURE, splv);
 
                 this.wsmgr.OnRaisePluginListByModelandFirmwareVersionAvailableEvent(plave);
 
@@ -219,10 +216,9 @@ namespace NGWebServiceManager
             }
             catch (Exception ex)
             {
-                WebServiceQueryStatus status = WebServiceQueryStatus.FAILURE;
                 List<ScannerPlugInVersion> splv = new List<ScannerPlugInVersion>();
-                PluginsListAvailableEventArgs plave = new PluginsListAvailableEventArgs(this.wsmgr.threadKey, status,
-                                                                                        splv);
+                PluginsListAvailableEventArgs plave = new PluginsListAvailableEventArgs(this.wsmgr.threadKey,
+                    WebServiceQueryStatus.FAILURE, splv);
 
                 this.wsmgr.OnRaisePluginListByFamilyAvailableEvent(plave);
 
@@ -246,10 +242,9 @@ namespace NGWebServiceManager
             }
             catch (Exception ex)
             {
-                WebServiceQueryStatus status = WebServiceQueryStatus.FAILURE;
                 List<ScannerPlugInVersion> splv = new List<ScannerPlugInVersion>();
-                PluginsListAvailableEventArgs plave = new PluginsListAvailableEventArgs(this.wsmgr.threadKey, status,
-                                                                                        splv);
+                PluginsListAvailableEventArgs plave = new PluginsListAvailableEventArgs(this.wsmgr.threadKey,
+                    WebServiceQueryStatus.FAILURE, splv);
 
                 this.wsmgr.OnRaisePluginListByFamilyAvailableEvent(plave);
 
@@ -303,9 +298,8 @@ namespace NGWebServiceManager
             catch (Exception ex)
             {
                 List<ScannerPlugInVersion> splv = new List<ScannerPlugInVersion>();
-                WebServiceQueryStatus status = WebServiceQueryStatus.FAILURE;
-                PluginsListAvailableEventArgs plave = new PluginsListAvailableEventArgs(this.wsmgr.threadKey, status,
-                                                                                        splv);
+                PluginsListAvailableEventArgs plave = new PluginsListAvailableEventArgs(this.wsmgr.threadKey,
+                    WebServiceQueryStatus.FAILURE, splv);
 
                 this.wsmgr.OnRaiseAllPluginsListAvailableEvent(plave);
 
