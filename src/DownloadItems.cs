@@ -311,18 +311,18 @@ namespace NGWebServiceManager
                 client.Credentials = wmgr.credentials;
                 stream = client.OpenRead(url);
                 long bytesToDownload = Res.ContentLength;
-                Uri u = new Uri(url);
-                String[] str = u.Segments;
+                Uri uri = new Uri(url);
+                String[] segments = uri.Segments;
 
                 //If target URLs are given, then the file is saved to the path of that URL.
                 if (IsTargetURLsGiven)
                 {
-                    Uri Tu = new Uri(validTargetUrlList[itemNumber]);
-                    String tmpstr = validTargetUrlList[itemNumber];
+                    Uri targetUri = new Uri(validTargetUrlList[itemNumber]);
+                    String targetFolder = validTargetUrlList[itemNumber];
                     //Removing the file name from the targetURL, for creating that folder path 
                     //                  (if folder doesn't exist)
-                    tmpstr = tmpstr.Remove(validTargetUrlList[itemNumber].Length - Uri.UnescapeDataString(Tu.Segments[Tu.Segments.Length - 1]).Length - 1);
-                    DirectoryInfo tgtDirectory = new DirectoryInfo(tmpstr);
+                    targetFolder = targetFolder.Remove(validTargetUrlList[itemNumber].Length - Uri.UnescapeDataString(targetUri.Segments[targetUri.Segments.Length - 1]).Length - 1);
+                    DirectoryInfo tgtDirectory = new DirectoryInfo(targetFolder);
                     try
                     {
                         if (tgtDirectory.Exists)
@@ -349,7 +349,7 @@ namespace NGWebServiceManager
                 else
                     fileStream = new FileStream(wmgr.TempDownloadFolder + 
                         WebServiceManagerResource.ForwardSlash + 
-                        Path.GetFileName(Uri.UnescapeDataString(str[str.Length - 1])), 
+                        Path.GetFileName(Uri.UnescapeDataString(segments[segments.Length - 1])), 
                         FileMode.Create, FileAccess.Write, FileShare.Write);
 
                 if (fileStream == null)
@@ -365,16 +365,16 @@ namespace NGWebServiceManager
                 }
 
                 buffer.Initialize();
-                int Test = 0;
+                int bytesRead = 0;
                 stream.ReadTimeout = 10000;
                 //Streaming
-                while ((Test = stream.Read(buffer, 0, buffer.Length)) > 0)
+                while ((bytesRead = stream.Read(buffer, 0, buffer.Length)) > 0)
                 {
-                    fileStream.Write(buffer, 0, Test);
-                    completedSize += Test;
-                    offset += Test;
+                    fileStream.Write(buffer, 0, bytesRead);
+                    completedSize += bytesRead;
+                    offset += bytesRead;
 
-                    if ((offset % DOWNLOAD_CHUNK_SIZE) < Test)
+                    if ((offset % DOWNLOAD_CHUNK_SIZE) < bytesRead)
                     {
                         fileStream.Flush();
                         if (wmgr.cancelDownload)
@@ -416,7 +416,7 @@ namespace NGWebServiceManager
                         }
                     }
                 }//while
-                fileStream.Write(buffer, 0, Test);
+                fileStream.Write(buffer, 0, bytesRead);
                 fileStream.Flush();
                 return;
             }
